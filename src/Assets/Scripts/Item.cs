@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class Item{
+
+    string id;
+
+    public string Description {
+        get{
+            return PlayerPrefs.GetString(id+"description");
+        }
+        set{
+            PlayerPrefs.SetString(id+"description",value);
+        }
+    }
+
+    public string Infos{
+        get{
+            return PlayerPrefs.GetString(id+"info");
+        }
+        
+        set{
+            PlayerPrefs.SetString(id+"info",value);
+        }
+    }
+
+    public string Id{
+        get{return id;}
+        set{id = value;}
+    }
+
+}

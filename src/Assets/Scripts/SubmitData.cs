@@ -1,0 +1,69 @@
+using System.Collections;
+using UnityEngine;
+
+public class SubmitData : MonoBehaviour {
+
+    public static SubmitData self;
+    string runDataURL = "http://203.0.113.10/zombiechasing_data.php";
+    string userDataURL = "http://203.0.113.10/zombiechasing_email.php"; //register
+
+    void Awake()
+    {
+        self = this;
+    }
+	// Use this for initialization
+	void Start () {
+        SubmitRunData();
+        SubmitUserData();
+    }
+    public void SubmitRunData()
+    {
+        if (PersistValues.isRunDataSubmitToday())
+            return;
+        StartCoroutine(ExecuteSubmitRunData());
+    }
+    IEnumerator ExecuteSubmitRunData()
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("uuid", string.Empty + SystemInfo.deviceUniqueIdentifier);
+        form.AddField("TotalSession", UserStat.GameTime);
+        form.AddField("MostCoinsOneGame", UserStat.MaxCoinPerRun);
+        form.AddField("LongestDistance", UserStat.MaxDistancePerRun);
+        form.AddField("HighestScore", UserStat.MaxScorePerRun);
+        form.AddField("TotalCoinsGet", UserStat.MaxCoin);
+        form.AddField("TotalDistance", UserStat.MaxDistance);
+
+
+        WWW www = new WWW(runDataURL, form);
+        yield return www;
+
+        if (www.error == null)
+        {
+           PersistValues.SetRunDataSubmitToday();
+        }
+    }
+
+    public void SubmitUserData()
+    {
+        if (PersistValues.isUserDataSubmit() || !PlayerPrefs.HasKey("UserName"))
+            return;
+        StartCoroutine(ExecuteSubmitUserData());
+    }
+
+    IEnumerator ExecuteSubmitUserData()
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("uuid", string.Empty + SystemInfo.deviceUniqueIdentifier);
+        form.AddField("name", string.Empty + PlayerPrefs.GetString("UserName"));
+        form.AddField("email", string.Empty + PlayerPrefs.GetString("Email"));
+
+        WWW www = new WWW(userDataURL, form);
+        yield return www;
+
+        if (www.error == null)
+        {
+            PersistValues.SetUserDataSubmit();
+        }
+
+    }
+}
