@@ -4,8 +4,8 @@ using UnityEngine;
 public class SubmitData : MonoBehaviour {
 
     public static SubmitData self;
-    string runDataURL = "http://203.0.113.10/zombiechasing_data.php";
-    string userDataURL = "http://203.0.113.10/zombiechasing_email.php"; //register
+    public string runDataURL = "http://203.0.113.10/zombiechasing_data.php";
+    public string userDataURL = "http://203.0.113.10/zombiechasing_email.php"; //register
 
     void Awake()
     {

@@ -54,6 +54,7 @@ public class RevivePanel : MonoBehaviour
 	
 	void ClickSkip ()
 	{
+		buttoncontrol.self.StopDownRevivePanel ();
 		buttoncontrol.self.CardPanel ();
 		buttoncontrol.self.deadReset ();
 	}

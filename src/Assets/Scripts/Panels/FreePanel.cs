@@ -4,6 +4,8 @@ public class FreePanel : MonoBehaviour {
 
 	public GameObject registerArea;
     public GameObject moreCoinObj;
+    public UIInput nameInput;
+    public UIInput emailInput;
 
 
     public UILabel coinLabel;
@@ -12,6 +14,10 @@ public class FreePanel : MonoBehaviour {
     void Register()
     {
         if (PlayerPrefs.HasKey("UserName")) return;
+        PlayerPrefs.SetString("UserName", nameInput.text);
+        PlayerPrefs.SetString("Email", emailInput.text);
+        SubmitData.self.SubmitUserData();
+        registerArea.SetActiveRecursively(false);
     }
 
     void MoreGame()

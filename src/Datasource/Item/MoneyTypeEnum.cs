@@ -1,0 +1,6 @@
+public enum MoneyTypeEnum {
+	gold,
+	diamond,
+	fragment_20031,
+	fragment_20032
+}
