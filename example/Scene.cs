@@ -325,6 +325,9 @@ public static class Scene
 		Console.WriteLine ("panels: " + string.Join (" ", Panels.Where (Active)));
 		foreach (GameObject g in Host.Objects.Where (g => g.active && g.GetComponent<UILabel> () != null))
 			Console.WriteLine ("  " + Path (g) + ": " + g.GetComponent<UILabel> ().text);
+		GameObject left = MapManager.self.curRoadLeft, right = MapManager.self.curRoadRight;
+		Console.WriteLine ("road: " + Host.Objects.Count (g => g.active && g.name.StartsWith ("road_")) + " pieces laid, the last on the left side at "
+			+ (left ? left.transform.position.ToString () : "-") + ", on the right side at " + (right ? right.transform.position.ToString () : "-"));
 		Console.WriteLine ("gold " + PersistValues.getGold () + ", diamonds " + PersistValues.getDiamond ());
 	}
 }

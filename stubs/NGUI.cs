@@ -6,7 +6,13 @@ public class UISprite : MonoBehaviour { public string spriteName; public void Ma
 public class UISlicedSprite : UISprite { }
 public class UISlider : MonoBehaviour { public int numberOfSteps; public float sliderValue; }
 public class UIImageButton : MonoBehaviour { public UISprite target; }
-public class UIInput : MonoBehaviour { public string text; }
+public class UIInput : MonoBehaviour
+{
+    public string text = "";
+
+    // What the player types, as NGUI's UICamera hands it on.
+    void OnInput(string input) { text += input; }
+}
 
 public class TweenPosition : MonoBehaviour
 {

@@ -350,7 +350,7 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		public static string deviceUniqueIdentifier { get { return Environment.MachineName.GetHashCode ().ToString ("x8"); } }
+		public static string deviceUniqueIdentifier { get { return Convert.ToHexString (System.Security.Cryptography.MD5.HashData (System.Text.Encoding.UTF8.GetBytes (Environment.MachineName))).ToLower (); } }
 	}
 
 	public class HideInInspector : Attribute { }
