@@ -52,10 +52,11 @@ namespace UnityEngine
 			}
 		}
 
+		// Children first, then the object itself, as Unity does: a script's OnEnable may then hide its children.
 		public void SetActiveRecursively (bool state)
 		{
-			active = state;
 			foreach (Transform t in transform.children.ToArray ()) t.gameObject.SetActiveRecursively (state);
+			active = state;
 		}
 
 		public T GetComponent<T> () where T : class { return components.OfType<T> ().FirstOrDefault (); }

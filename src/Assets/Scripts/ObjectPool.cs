@@ -40,6 +40,7 @@ public class ObjectPool : MonoBehaviour {
 			yield return 1;
 		}
 		isReady = true;
+		buttoncontrol.self.label();
 	}
 	
 	GameObject NewObject(GameObject prefab){

@@ -20,6 +20,7 @@ public class player : MonoBehaviour
 	bool alive;
 	bool control;
 	bool isSkill4;
+	bool hadSkill;
 	float invincibleEnd;
 
 	void Awake ()
@@ -99,11 +100,19 @@ public class player : MonoBehaviour
 	public void Reset_isSkill3_or_4 ()
 	{
 		isSkill4 = false;
+		hadSkill = false;
 		invincibleEnd = 0f;
 	}
 
 	void Update ()
 	{
+		// buttoncontrol ends an invincible or acceleration power-up; pausing comes back with it
+		bool skill = buttoncontrol.self.getskill3 () || buttoncontrol.self.getskill4 ();
+		if (hadSkill && !skill && control)
+		{
+			buttoncontrol.self.EnablePause ();
+		}
+		hadSkill = skill;
 		if (invincibleEnd > 0f && Time.time >= invincibleEnd)
 		{
 			invincibleEnd = 0f;

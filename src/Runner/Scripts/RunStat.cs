@@ -60,6 +60,12 @@ public class RunStat : MonoBehaviour
 		Update ();
 	}
 
+	// buttoncontrol shows the panel's root alone
+	void OnEnable ()
+	{
+		ShowPanel ();
+	}
+
 	public void Reset ()
 	{
 		ShowPanel ();

@@ -66,6 +66,7 @@ public class BoxPanel : MonoBehaviour {
 		}
 
 		int ran = Random.Range(0, total);
+		if(ran >= GetProbabilities(6) && PersistValues.item20036.Unlocked != 0 && PersistValues.item20031.Count >= PersistValues.item20036.Price) ran += probabilities[6] + probabilities[7];
 
 		if(ran<GetProbabilities(1))
 		{
