@@ -7,7 +7,6 @@ public static class TapjoyAndroid
 {
     public static void init(string appId, string secretKey, bool debug) { Debug.Log("Tapjoy: init " + appId); }
     public static void showDisplayAd(TapjoyAdPlacement at) { Debug.Log("Tapjoy: display ad at " + at); }
-    public static void hideDisplayAd() { Debug.Log("Tapjoy: hide display ad"); }
     public static void showOffers() { Debug.Log("Tapjoy: offer wall"); }
 }
 

@@ -1,5 +1,4 @@
 // Stand-in for the in-app billing plug-in (class buy): product data is always ready; a purchase is never paid.
-#pragma warning disable CS8981 // the plug-in's class name is lower-case
 using UnityEngine;
 
 public static class buy

@@ -151,7 +151,7 @@ namespace UnityEngine
 		internal bool done;
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
@@ -198,19 +198,6 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild (int index) { return children[index]; }
-
-		public Transform Find (string name)
-		{
-			Transform t = this;
-			foreach (string part in name.Split ('/'))
-			{
-				t = t.children.FirstOrDefault (c => c.gameObject.name == part);
-				if (t == null) return null;
-			}
-			return t;
-		}
-
-		public IEnumerator GetEnumerator () { return children.ToList ().GetEnumerator (); }
 	}
 
 	public struct Vector3
@@ -218,8 +205,6 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3 (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-
-		public Vector3 (float x, float y) : this (x, y, 0) { }
 
 		public static Vector3 zero { get { return new Vector3 (0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3 (1, 1, 1); } }
@@ -314,8 +299,6 @@ namespace UnityEngine
 		public static float Clamp (float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp (t, 0f, 1f); }
 		public static float Min (float a, float b) { return Math.Min (a, b); }
-		public static float Max (float a, float b) { return Math.Max (a, b); }
-		public static float Abs (float f) { return Math.Abs (f); }
 		public static float Sin (float f) { return (float) Math.Sin (f); }
 	}
 
@@ -612,7 +595,7 @@ namespace UnityEngine
 				((Behaviour) p.Value).on = from.on;
 				for (Type t = from.GetType (); t != typeof (MonoBehaviour) && t != typeof (Behaviour); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
-						if (!f.IsNotSerialized && !typeof (Delegate).IsAssignableFrom (f.FieldType))
+						if (!typeof (Delegate).IsAssignableFrom (f.FieldType))
 							f.SetValue (p.Value, Remap (f.GetValue (from), map));
 			}
 			foreach (GameObject g in map.Values.OfType<GameObject> ().ToArray ()) if (g.activeSelf) Changed (g);

@@ -181,6 +181,12 @@ public class RunTests : Game
 		Assert.True (Active ("dialogs/noMoneyDialog/type diamond"));
 		Assert.False (Active ("dialogs/noMoneyDialog/type gold"));
 		Assert.Equal (3, PersistValues.getDiamond ());
+		foreach (string money in System.Enum.GetNames (typeof (MoneyTypeEnum)))
+		{
+			NoMoneyDialog.self.show (1, (MoneyTypeEnum) System.Enum.Parse (typeof (MoneyTypeEnum), money));
+			Assert.True (Active ("dialogs/noMoneyDialog/type " + money) && Active ("dialogs/noMoneyDialog/get " + money));
+			Assert.Single (System.Enum.GetNames (typeof (MoneyTypeEnum)), n => Active ("dialogs/noMoneyDialog/type " + n));
+		}
 	}
 
 	// Skipped, or left for the 5-second time-out: the run is counted once, even well after.
