@@ -48,16 +48,16 @@ public class RunStat : MonoBehaviour
 		return Time.time + seconds;
 	}
 
-	// the panel's root alone was shown: show its labels, keep what is due
 	void ShowPanel ()
 	{
-		gameObject.SetActiveRecursively (true);
-		countdownLabel.gameObject.SetActiveRecursively (false);
+		foreach (UILabel label in new UILabel [] { coinLabel, distanceLabel, scoreLabel, lifeLabel })
+		{
+			label.gameObject.SetActiveRecursively (true);
+		}
 		foreach (GameObject b in skillButtons)
 		{
 			b.SetActiveRecursively (skillShown);
 		}
-		Update ();
 	}
 
 	// buttoncontrol shows the panel's root alone
