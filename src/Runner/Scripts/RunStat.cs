@@ -129,7 +129,6 @@ public class RunStat : MonoBehaviour
 
 	IEnumerator CountDown ()
 	{
-		ShowPanel ();
 		buttoncontrol.self.DisablePause ();
 		countdownLabel.gameObject.SetActiveRecursively (true);
 		float start = Time.realtimeSinceStartup;
