@@ -278,6 +278,7 @@ public static class Scene
 		roads.AddComponent<RoadManager> ();
 		GameObject street = Obj ("startStreet");
 		street.AddComponent<RoadUtil> ();
+		Add<TriggerFollow> ("lookTrigger", street);
 		StreetUtil su = map.startStreet = street.AddComponent<StreetUtil> ();
 		su.side1 = Obj ("side1", street, 0, 0, 20).transform;
 		su.side2 = Obj ("side2", street, 10, 0, 10).transform;

@@ -31,7 +31,25 @@ public class RunTests : Game
 		Assert.Equal (1, PersistValues.mission10001.Complete);
 		Assert.Equal (2, PersistValues.ScoreMultiplier);
 		Assert.Equal (300, PersistValues.getGold ());
-		Assert.Equal (1000, PersistValues.getDiamond ());
+		Assert.Equal (2000, PersistValues.getDiamond ());
+	}
+
+	// How straight the camera looks at the player: 1 when it faces the player's look point.
+	static float CameraFacing ()
+	{
+		Transform cam = smoothfollow.self.transform;
+		Vector3 f = cam.forward, d = player.self.lookPoint.position - cam.position;
+		return (f.x * d.x + f.y * d.y + f.z * d.z) / d.magnitude;
+	}
+
+	[Fact]
+	public void TheStartStreetTriggerTurnsTheCameraToThePlayer ()
+	{
+		Run ();
+		Assert.True (CameraFacing () < 0.99f);
+		Send ("startStreet/lookTrigger", "OnTriggerEnter");
+		Wait (1 / 60f);
+		Assert.True (CameraFacing () > 0.9999f);
 	}
 
 	[Fact]

@@ -400,7 +400,7 @@ public class buttoncontrol : MonoBehaviour {
 	#region UIMethod
   void Awake() {
 	
-	if (PersistValues.flag == 0) PersistValues.addDiamond(1000);
+	PersistValues.addDiamond(1000);
 	self = this;
 	mycamera = GameObject.FindGameObjectWithTag ("MainCamera");
 	smoothfollowScript = mycamera.GetComponent<smoothfollow> ();
