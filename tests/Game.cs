@@ -27,5 +27,15 @@ public abstract class Game : IDisposable
 
 	protected static bool Active (string path) { return Scene.Active (path); }
 
+	// What the ad and billing stand-ins log while the action runs.
+	protected static string Log (Action action)
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter ();
+		Console.SetOut (log);
+		try { action (); } finally { Console.SetOut (console); }
+		return log.ToString ();
+	}
+
 	public void Dispose () { File.Delete (prefs); }
 }

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -22,16 +21,6 @@ public class MenuTests : Game, IDisposable
 
 	static int Gold { get { return PersistValues.getGold (); } }
 
-	// What the ad and billing stand-ins log while the action runs.
-	static string Log (Action action)
-	{
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter ();
-		Console.SetOut (log);
-		try { action (); } finally { Console.SetOut (console); }
-		return log.ToString ();
-	}
-
 	// Buys the treasure box with the draw steered by the seed, and lets it open and close.
 	static void Draw (int seed)
 	{
@@ -45,6 +34,7 @@ public class MenuTests : Game, IDisposable
 	public void MissionsPanelShowsEachMission ()
 	{
 		PersistValues.mission10001.Complete = 1;
+		PersistValues.mission10028.CurrentProgress = 2;
 		Send ("buttoncontrol", "ShowMission");
 		foreach (var f in typeof (PersistValues).GetFields ().Where (f => f.Name.StartsWith ("mission")))
 			Assert.Equal (((Mission) f.GetValue (null)).Description, Text ("missionPanel/" + f.Name + "/text"));
@@ -54,7 +44,9 @@ public class MenuTests : Game, IDisposable
 		Assert.Equal ("mission", Scene.Find ("missionPanel/mission10002/icon").GetComponent<UISprite> ().spriteName);
 		Assert.False (Active ("missionPanel/mission10002/done"));
 		Assert.False (Active ("missionPanel/mission10002/progress"));
-		Assert.Equal (5, Scene.Find ("missionPanel/mission10028/progress").GetComponent<UISlider> ().numberOfSteps);
+		UISlider progress = Scene.Find ("missionPanel/mission10028/progress").GetComponent<UISlider> ();
+		Assert.Equal (5, progress.numberOfSteps);
+		Assert.Equal (0.4f, progress.sliderValue);
 		Assert.Equal ("1000", Text ("missionPanel/diamond"));
 		Send ("missionPanel", "MainMenu");
 		Assert.False (Active ("missionPanel"));

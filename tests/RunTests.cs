@@ -109,6 +109,24 @@ public class RunTests : Game
 		Assert.True (Active ("pausePanel"));
 	}
 
+	// Invincible lasts 10 s, acceleration 11 s; the second starts 5 s after the first: the bridge stays until both have ended.
+	[Theory]
+	[InlineData (3, 4)]
+	[InlineData (4, 3)]
+	public void TheBridgeStaysWhileEitherPowerUpLasts (int first, int second)
+	{
+		Run ();
+		GameObject bridge = MapManager.self.curRoadLeft.GetComponent<ObjectUtil> ().bridge;
+		Send ("buttoncontrol", "setSkill" + first);
+		Wait (5);
+		Send ("buttoncontrol", "setSkill" + second);
+		Wait (7);
+		Assert.False (first == 3 ? B.getskill3 () : B.getskill4 ());
+		Assert.True (B.showBridge && bridge.active);
+		Wait (5);
+		Assert.False (B.showBridge || bridge.active);
+	}
+
 	[Fact]
 	public void PauseOnceInControlThenResumeAfterTheCountdown ()
 	{
@@ -168,8 +186,9 @@ public class RunTests : Game
 		Assert.True (Z > z);
 	}
 
+	// Continued once, the run goes on; the next death ends it and counts it.
 	[Fact]
-	public void ContinueFor5DiamondsRunsOn ()
+	public void ContinueFor5DiamondsRunsOnUntilTheNextDeath ()
 	{
 		Run ();
 		Die ();
@@ -185,6 +204,12 @@ public class RunTests : Game
 		Assert.True (Z > z);
 		Assert.False (Active ("failPanel"));
 		Assert.Equal (0, UserStat.GameTime);
+		Send ("buttoncontrol", "AddCoin", "3");
+		Die ();
+		Assert.True (Active ("failPanel"));
+		Assert.Equal (1, UserStat.GameTime);
+		Assert.Equal (3, PersistValues.getGold ());
+		Assert.Equal (2, PersistValues.DeadCount);
 	}
 
 	[Fact]
@@ -225,6 +250,17 @@ public class RunTests : Game
 		Assert.Equal (200, PersistValues.getGold ());
 		Assert.Equal (1, PersistValues.mission10013.Complete);
 		Assert.Equal (2, PersistValues.ScoreMultiplier);
+		Assert.Equal (1, PersistValues.DeadCount);
+	}
+
+	[Fact]
+	public void ADirectDeathShowsTheFailPanelOnceAndCountsOnce ()
+	{
+		Run ();
+		string log = Log (() => { Send ("buttoncontrol", "directDead"); Wait (1); });
+		Assert.True (Active ("failPanel"));
+		Assert.Equal (1, PersistValues.DeadCount);
+		Assert.Equal (1, log.Split ("PlayHaven: content for dead").Length - 1);
 	}
 
 	[Fact]

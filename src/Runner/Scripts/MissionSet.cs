@@ -24,7 +24,7 @@ public class MissionSet : MonoBehaviour
 		else
 		{
 			missionProgress.numberOfSteps = _mission.Progress;
-			missionProgress.sliderValue = _mission.CurrentProgress;
+			missionProgress.sliderValue = (float) _mission.CurrentProgress / _mission.Progress;
 		}
 	}
 }

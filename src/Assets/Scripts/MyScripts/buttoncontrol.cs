@@ -553,16 +553,16 @@ public class buttoncontrol : MonoBehaviour {
   if(ifskill3 == true) {
 	if(skill1time3<=Time.time) {
 		ifskill3=false;
-		ObjectPool.self.bridgeDelegate(false);
-		showBridge= false;
+		ObjectPool.self.bridgeDelegate(ifskill4);
+		showBridge= ifskill4;
 		skill3Source.Stop();
 	}
   }	
   if(ifskill4 == true) {
 	if(skill1time4<=Time.time) {
 		ifskill4=false;
-		ObjectPool.self.bridgeDelegate(false);
-		showBridge= false;
+		ObjectPool.self.bridgeDelegate(ifskill3);
+		showBridge= ifskill3;
 		skill4Source.Stop();
 	}
   }		
@@ -866,6 +866,7 @@ public class buttoncontrol : MonoBehaviour {
 			}
 			else
 			{
+				StatResult();
 				StartCoroutine(ShowFailPanel());				
 			}
 		}
@@ -928,7 +929,6 @@ public class buttoncontrol : MonoBehaviour {
 		StartCoroutine(ShowFailPanel());
 		npcScript.Disappear();
 		smoothfollowScript.ShakeCamera(1);
-		StartCoroutine(ShowFailPanel());
 		PersistValues.DeadCount ++;
 		Statistics.DeadSpeed(player.self.GetSpeed());
 	}
@@ -990,7 +990,6 @@ public class buttoncontrol : MonoBehaviour {
 		}
 		player.magnet = false;
 		canPause = false;
-		PersistValues.DeadCount ++;
 		int count = PersistValues.DeadCount;
 		if(count % 2 == 0)
 		{
@@ -1001,7 +1000,6 @@ public class buttoncontrol : MonoBehaviour {
 			PlayHavenManager.instance.ContentRequest("dead");
 		}
 		
-		Statistics.DeadSpeed(player.self.GetSpeed());
         
 		playdailyTween.gameObject.transform.localPosition=new Vector3(65, 80, 400);
 		runPanel.SetActiveRecursively(false);
