@@ -1,4 +1,4 @@
-// Jobs 9-17 of issue 7 (the menus, the box, roads, uploads) and the rules they rest on, played through the example's scene.
+// The menus, the box, roads and uploads, and the rules they rest on, played through the example's scene.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

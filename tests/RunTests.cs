@@ -1,4 +1,4 @@
-// Jobs 1-8 of issue 7: a start, a run, its power-ups, pause, death and the fail panel, played through the scene.
+// A start, a run, its power-ups, pause, death and the fail panel, played through the scene.
 using UnityEngine;
 using Xunit;
 
