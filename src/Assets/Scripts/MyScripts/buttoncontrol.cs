@@ -20,7 +20,7 @@ public class buttoncontrol : MonoBehaviour {
 	public UIButtonTween PasueMainween;	
 	public UIButtonTween PasueNewTween;	
 	public UIButtonTween PasueResumeTween;
-	bool ifPasueTimeDone = false;
+	bool ifPauseTimeDone = false;
 	public UIButtonTween wenziTween;	
 	
 	public UIButtonTween FailBack1Tween;	
@@ -118,7 +118,7 @@ public class buttoncontrol : MonoBehaviour {
 	private string operatingSystemID;
 	private bool ifad = true;
 	private int admobnum = 0;
-	private int chastboostnum = 0;
+	private int chartboostnum = 0;
 	public web myweb;
 	public RunStat runStart;	
 	
@@ -419,7 +419,7 @@ public class buttoncontrol : MonoBehaviour {
   public void ShowStore() {
 	  
 	if(playTween.gameObject.transform.localPosition.x < 100) {
-		MianPanelFlase();
+		MainPanelFalse();
 	}
 	if(FailMainween.gameObject.transform.localPosition.x < 100) {
 		FailPanelFalse();
@@ -435,17 +435,17 @@ public class buttoncontrol : MonoBehaviour {
 	InitGame();
   }
   void ShowMission() {
-	MianPanelFlase();
+	MainPanelFalse();
 	missionPanel.SetActiveRecursively(true);
 	
   }
-  public int iffinshDaily()
+  public int ifFinishDaily()
   {
     int DailyFinish = PlayerPrefs.GetInt("dailyfinish");
 	return DailyFinish;
   }
   void ShowStat() {
-	MianPanelFlase();
+	MainPanelFalse();
 	statPanel.SetActiveRecursively(true);
 	
   }
@@ -481,7 +481,7 @@ public class buttoncontrol : MonoBehaviour {
   }
 	
   public void PasueTimeDone(){
-    ifPasueTimeDone = true;
+    ifPauseTimeDone = true;
   }
 	#endregion
 	
@@ -533,15 +533,15 @@ public class buttoncontrol : MonoBehaviour {
 	StartCoroutine("Clock");
 	revivePanelif = false;
   } 
-  if(ifPasueTimeDone) {
-	ifPasueTimeDone = false;
+  if(ifPauseTimeDone) {
+	ifPauseTimeDone = false;
   }	
   if(ifadmob && admobTime>0) {
 	admobTime = admobTime-Time.deltaTime;
   } else if(ifadmob && admobTime<=0) {
 	ifadmob = false;
   }
-	#region upadtaSkillState
+	#region updateSkillState
   if(ifskill2 == true) {
 	if(skill1time2<=Time.time) {
 		ifskill2=false;
@@ -636,7 +636,7 @@ public class buttoncontrol : MonoBehaviour {
 	 mytimemethod.SetTime(false);
 	}
 
-  void MianPanelFlase()
+  void MainPanelFalse()
   {
 	 title_anchorTween.Play(true);
 	 shopTween.Play(true);
@@ -724,12 +724,12 @@ public class buttoncontrol : MonoBehaviour {
 	#region TapMethod
 	public void TapBegin(){	
 		  mytimemethod.playwanchengdaily();
-		  MianPanelFlase();
+		  MainPanelFalse();
 		  TapjoyAndroid.showDisplayAd(TapjoyAdPlacement.BottomCenter);
 		  admobTime = 10f;
           ifadmob = true;
 		  runPanel.active = true;
-		  if(iffinshDaily()==0) {
+		  if(ifFinishDaily()==0) {
 		    runPanelDaily.SetActiveRecursively(true);
 		  }
 		  StartCoroutine(StartRun());
@@ -808,7 +808,7 @@ public class buttoncontrol : MonoBehaviour {
 	{
 		PausePanelTrue();
 		runPanel.active = true;
-		if(iffinshDaily()==0) {
+		if(ifFinishDaily()==0) {
 		  runPanelDaily.SetActiveRecursively(true);
 		}
 		RunStat.self.ResumeFromUserPause();		
@@ -819,7 +819,7 @@ public class buttoncontrol : MonoBehaviour {
 		PausePanelTrue();
 		playdailyTween.gameObject.transform.localPosition=new Vector3(65, 80, 400);
 		runPanel.active = true;
-		if(iffinshDaily()==0) {
+		if(ifFinishDaily()==0) {
 		  runPanelDaily.SetActiveRecursively(true);
 		}
 	    InitGame();
@@ -898,7 +898,7 @@ public class buttoncontrol : MonoBehaviour {
 			player.self.backgroundAudio.Play();
 		}
 		runPanel.active = true;
-		if(iffinshDaily()==0) {
+		if(ifFinishDaily()==0) {
 		  runPanelDaily.SetActiveRecursively(true);
 		}
 		smoothfollowScript.setTarget (player.self.lookPoint);
@@ -1016,7 +1016,7 @@ public class buttoncontrol : MonoBehaviour {
 		FailPanelFalse();
 		playdailyTween.gameObject.transform.localPosition=new Vector3(65, 80, 400);
 		runPanel.active = true;
-		if(iffinshDaily()==0) {
+		if(ifFinishDaily()==0) {
 		  runPanelDaily.SetActiveRecursively(true);
 		}
 		player.self.Reset_isSkill3_or_4();
