@@ -88,10 +88,10 @@ public class buttoncontrol : MonoBehaviour {
 	private static bool ifskill2=false;
 	private static bool ifskill3=false;
 	private static bool ifskill4=false;
-	private float skill1time1=0f;
-	private float skill1time2=0f;
-	private float skill1time3=0f;
-	private float skill1time4=0f;
+	private float skill1EndTime=0f;
+	private float skill2EndTime=0f;
+	private float skill3EndTime=0f;
+	private float skill4EndTime=0f;
 	private float revivePanelTime = 1f; 
 	
 	private bool bGetTreasureBox = false;
@@ -257,14 +257,14 @@ public class buttoncontrol : MonoBehaviour {
 	public void setSkill2()
 	{
 		ifskill2=true;
-		skill1time2=Time.time+this.MagnetLastTime;
+		skill2EndTime=Time.time+this.MagnetLastTime;
 		player.magnet=true;
 		skill2Source.Play();
 	}	
 	public void setSkill3()
 	{
 		ifskill3=true;
-		skill1time3=Time.time+this.InvincibleLastTime;
+		skill3EndTime=Time.time+this.InvincibleLastTime;
 		ObjectPool.self.bridgeDelegate(true);
 		showBridge= true;
 		canPause = false;
@@ -272,7 +272,7 @@ public class buttoncontrol : MonoBehaviour {
 	}	
 	public void setSkill4(){
 		ifskill4=true;
-		skill1time4=Time.time+this.AccelerationLastTime;
+		skill4EndTime=Time.time+this.AccelerationLastTime;
 		ObjectPool.self.bridgeDelegate(true);
 		showBridge = true;
 		canPause = false;
@@ -543,7 +543,7 @@ public class buttoncontrol : MonoBehaviour {
   }
 	#region updateSkillState
   if(ifskill2 == true) {
-	if(skill1time2<=Time.time) {
+	if(skill2EndTime<=Time.time) {
 		ifskill2=false;
 		player.magnet=false;
 		skill2Source.Stop();
@@ -551,7 +551,7 @@ public class buttoncontrol : MonoBehaviour {
   }	
   
   if(ifskill3 == true) {
-	if(skill1time3<=Time.time) {
+	if(skill3EndTime<=Time.time) {
 		ifskill3=false;
 		ObjectPool.self.bridgeDelegate(ifskill4);
 		showBridge= ifskill4;
@@ -559,7 +559,7 @@ public class buttoncontrol : MonoBehaviour {
 	}
   }	
   if(ifskill4 == true) {
-	if(skill1time4<=Time.time) {
+	if(skill4EndTime<=Time.time) {
 		ifskill4=false;
 		ObjectPool.self.bridgeDelegate(ifskill3);
 		showBridge= ifskill3;
