@@ -14,7 +14,7 @@ public class MoneyItem : Item {
     public MoneyItem(string _id, int _count, float _price)
     {
         Id = _id;
-        if(PersistValues.flag==1) return;
+        if(PersistValues.isDataInit==1) return;
         Count = _count;
         Price = _price;
     }

@@ -5,7 +5,7 @@ public class PersistValues : MonoBehaviour
 {
 	#region Item
 	
-	public static int flag = 0;
+	public static int isDataInit = 0;
 
 	public static NormalItem item20001;
 	public static NormalItem item20002;
@@ -79,7 +79,7 @@ public class PersistValues : MonoBehaviour
 
 	void Awake ()
 	{
-		flag = PlayerPrefs.GetInt ("is_data_init", 0);
+		isDataInit = PlayerPrefs.GetInt ("is_data_init", 0);
 
 		item20001 = new NormalItem ("20001", "More Lifes", 250f, MoneyTypeEnum.gold, 1);
 		item20002 = new NormalItem ("20002", "Double Coins", 1000f, MoneyTypeEnum.gold, 1);
@@ -162,7 +162,7 @@ public class PersistValues : MonoBehaviour
 		mission10033 = new Mission ("10033", "Angle", "Use Alive Power", -1);
 		mission10034 = new Mission ("10034", "Good", "Use Boost Power", -1);
 
-		if (flag == 0)
+		if (isDataInit == 0)
 		{
 			PlayerPrefs.SetInt ("is_data_init", 1);
 			ScoreMultiplier = 1;
