@@ -441,8 +441,7 @@ public class buttoncontrol : MonoBehaviour {
   }
   public int ifFinishDaily()
   {
-    int DailyFinish = PlayerPrefs.GetInt("dailyfinish");
-	return DailyFinish;
+    return PlayerPrefs.GetInt("dailyfinish");
   }
   void ShowStat() {
 	MainPanelFalse();
@@ -990,8 +989,7 @@ public class buttoncontrol : MonoBehaviour {
 		}
 		player.magnet = false;
 		canPause = false;
-		int count = PersistValues.DeadCount;
-		if(count % 2 == 0)
+		if(PersistValues.DeadCount % 2 == 0)
 		{
 			web.self.Chart();
 		}
